@@ -51,9 +51,11 @@ namespace Belnelia.Enterprise.Integration.Framework.WindowsService
              * We do this because the Framework must parse through all of the configuration files before it can come online and
              * the SCM would take longer than the 30 seconds it allots to start the service.
              */
-            if (!Environment.UserInteractive)
+            if (!Environment.UserInteractive && Type.GetType("Mono.Runtime") == null)
             {
-                // Only under the SCM; interactive runs have no SCM to ask. 300000 ms is 5 minutes.
+                // Only under the SCM; interactive runs have no SCM to ask, and under Mono, where
+                // UserInteractive is always false, mono-service sets no start timeout and
+                // RequestAdditionalTime throws NotImplementedException. 300000 ms is 5 minutes.
                 RequestAdditionalTime(300000);
             }
 
