@@ -33,7 +33,7 @@ namespace Belnelia.Enterprise.Integration.Framework.Tests
         public void StartsWithTheConfigurationAndStops()
         {
             var configurationFolder = Directory.CreateDirectory(Path.Combine(_configHome, "Integration Framework", "Configuration"));
-            File.WriteAllText(Path.Combine(configurationFolder.FullName, "Framework.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Framework />\n");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Framework.xml"), Path.Combine(configurationFolder.FullName, "Framework.xml"));
             var service = new EIFService();
 
             service.ManualStart();
