@@ -3,6 +3,7 @@ using System.ServiceProcess;
 using System.Diagnostics;
 using System.Threading;
 using System.Configuration.Install;
+using System.Security;
 using Belnelia.Enterprise.Integration.Framework.Utilities;
 
 namespace Belnelia.Enterprise.Integration.Framework.WindowsService
@@ -77,7 +78,7 @@ namespace Belnelia.Enterprise.Integration.Framework.WindowsService
             }
             catch (Exception ex)
             {
-                this.GetLog().WriteEntry("Error occurred when starting Contoso Enteprise Integration Framework.\n" +
+                this.GetLog()?.WriteEntry("Error occurred when starting Contoso Enteprise Integration Framework.\n" +
                 		                 "Message: " + ex.Message + "\n" +
                 		                 "InnerMessage: " + ((ex.InnerException != null) ? ex.InnerException.Message : ""), EventLogEntryType.Error);
                 // Rethrown so the SCM or the console caller sees the start as failed.
@@ -103,7 +104,7 @@ namespace Belnelia.Enterprise.Integration.Framework.WindowsService
             catch (Exception ex)
             {
                 // Errors here are only logged; OnStop still returns once the thread ends.
-                this.GetLog().WriteEntry("Error occurred when stopping Contoso Enteprise Integration Framework.\n" +
+                this.GetLog()?.WriteEntry("Error occurred when stopping Contoso Enteprise Integration Framework.\n" +
                                          "Message: " + ex.Message + "\n" +
                                          "InnerMessage: " + ((ex.InnerException != null) ? ex.InnerException.Message : ""), EventLogEntryType.Error);
             }
@@ -134,7 +135,7 @@ namespace Belnelia.Enterprise.Integration.Framework.WindowsService
             }
             catch (Exception ex)
             {
-                this.GetLog().WriteEntry("Error occurred when stopping Contoso Enteprise Integration Framework.\n" +
+                this.GetLog()?.WriteEntry("Error occurred when stopping Contoso Enteprise Integration Framework.\n" +
                                          "Message: " + ex.Message + "\n" +
                                          "InnerMessage: " + ((ex.InnerException != null) ? ex.InnerException.Message : ""), EventLogEntryType.Error);
                 throw ex;
@@ -143,15 +144,23 @@ namespace Belnelia.Enterprise.Integration.Framework.WindowsService
 
         /// <summary>
         /// Creating a source needs administrative rights; under the installed account SourceExists
-        /// or CreateEventSource may throw.
+        /// or CreateEventSource may throw a SecurityException while the source is not registered.
+        /// Then there is no log to write to and null is returned, so the error being logged stands.
         /// </summary>
         private EventLog GetLog()
         {
-            // check if the source name is created for this application
-            if (!EventLog.SourceExists(_eventSource))
+            try
             {
-                //create event source if it is not created already
-                EventLog.CreateEventSource(_eventSource, "Application");			
+                // check if the source name is created for this application
+                if (!EventLog.SourceExists(_eventSource))
+                {
+                    //create event source if it is not created already
+                    EventLog.CreateEventSource(_eventSource, "Application");			
+                }
+            }
+            catch (SecurityException)
+            {
+                return null;
             }
 
             return new EventLog {Source = _eventSource};
